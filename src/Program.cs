@@ -240,9 +240,9 @@ class Program
         string inputFile = args[inputIndex];
         string outputFile = args[outputIndex];
 
-        // Controllo se non viene passato l'argomento di sovrascrittura: inibisci l'argomento di rimozione linee vuote.
-        // If the -overwrite argument was not passed, disable the removal of empty lines.
-        if (sovrascrivi == false)
+        // Controllo se viene passato l'argomento dei contatori: inibisci l'argomento di rimozione linee vuote.
+        // If the -counters argument was passed, disable the removal of empty lines.
+        if (timers)
         {
             rimuoviLinee = false;
         }
@@ -351,9 +351,9 @@ class Program
             }
             else
             {
-                // WriteAllLines ends each line with Environment.NewLine. That is CR LF only when
-                // the tool runs on Windows.
-                File.WriteAllLines(outputFile, output);
+                // Ogni linea termina con CR LF, come nei file di testo di Windows, su ogni sistema.
+                // Each line, the last one too, ends with CR LF, as in Windows text files, on every system.
+                File.WriteAllText(outputFile, string.Concat(output.Select(line => line + "\r\n")));
             }
 
             Console.ForegroundColor = ConsoleColor.Green;
