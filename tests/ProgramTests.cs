@@ -21,6 +21,8 @@ public class ProgramTests : IDisposable
         Directory.Delete(cartella, true);
     }
 
+    // Esegue il programma con gli argomenti dati e restituisce quello che scrive sulla consolle
+    // Runs the program with the given arguments and returns what it writes to the console
     private static string Run(params string[] args)
     {
         var consolePrecedente = Console.Out;
