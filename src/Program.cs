@@ -65,8 +65,8 @@ class Program
             ordine = "desc";
         }
 
-        // Conta gli argomenti per decidere se visualizzare l'aiuto
-        // Count the arguments to decide if the user need help to use the program.
+        // Conta le opzioni riconosciute tra gli argomenti
+        // Count the recognised options among the arguments.
         if (lingua == "Greek") { argomenti++; }
         if (timers) { argomenti++; }
         if (sovrascrivi) { argomenti++; }
@@ -83,14 +83,15 @@ class Program
             argomenti++;
         }
 
+        // Conta gli argomenti dei file, quelli che non iniziano né con '-' né con '/', per decidere se visualizzare l'aiuto
+        // Count the file arguments, those that start with neither '-' nor '/', to decide if the user needs help to use the program.
+        int argomentiFile = args.Count(a => !a.StartsWith('-') && !a.StartsWith('/'));
+
         // Se caso ci sono dei file di input o di output mancanti, scrivi questo avviso
         // If input or output files are missing, then write the following
         if (args.Length + argomenti > 0)
         {
-            // The difference estimates how many file arguments were given, because each recognised
-            // option adds one to argomenti. A flag given under two spellings is still counted
-            // once, so the estimate can be off.
-            if (args.Length - argomenti == 0)
+            if (argomentiFile == 0)
             {
                 Console.ForegroundColor = ConsoleColor.Red;
                 if (lingua == "Greek")
@@ -105,7 +106,7 @@ class Program
             }
             // The warnings about missing files appear just before the usage text, which the next
             // check prints for the same counts.
-            if (args.Length - argomenti == 1)
+            if (argomentiFile == 1)
             {
                 Console.ForegroundColor = ConsoleColor.Red;
                 if (lingua == "Greek")
@@ -122,7 +123,7 @@ class Program
 
         // Se caso gli argomenti dell'applicazione non sono almeno due per i file di input e di output, allora scrivi la guida all'utilizzo
         // If the arguments are less than two, for the input and output files, then show how to use the program
-        if ((args.Length - argomenti) < 2)
+        if (argomentiFile < 2)
         {
             if (lingua == "Greek")
             {

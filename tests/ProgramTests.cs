@@ -50,6 +50,7 @@ public class ProgramTests : IDisposable
         Assert.Contains("Only one file argument is provided.", uscita);
         Assert.Contains("Usage:", uscita);
 
+        Assert.Contains("Only one file argument is provided.", Run("in.txt", "-c", "-C"));
         Assert.Contains("Input and output files arguments are missing.", Run("-desc"));
     }
 
