@@ -35,9 +35,9 @@ class Program
             lingua = "Greek";
         }
 
-        // Rilevamento se è passato l'argomento -counters oppure -c tra gli argomenti, allora includi temporizzatore
-        // Detect if the -counters argument or -c is passed, then count produce timers.
-        bool timers = args.Contains("-c") || args.Contains("-C") || args.Contains("/c") || args.Contains("/C") || args.Contains("-counters", StringComparer.OrdinalIgnoreCase);
+        // Rilevamento se è passato l'argomento -counters oppure -c tra gli argomenti, allora scrivi i contatori
+        // Detect if the -counters argument or -c is passed, then write the counters.
+        bool contatori = args.Contains("-c") || args.Contains("-C") || args.Contains("/c") || args.Contains("/C") || args.Contains("-counters", StringComparer.OrdinalIgnoreCase);
 
         // Rilevamento se è passato l'argomento -overwrite oppure -o tra gli argomenti, allora sovrascrivi il file di output
         // Detect if the -overwrite argument or -o is passed, then overwrite the output file.
@@ -68,7 +68,7 @@ class Program
         // Conta le opzioni riconosciute tra gli argomenti
         // Count the recognised options among the arguments.
         if (lingua == "Greek") { argomenti++; }
-        if (timers) { argomenti++; }
+        if (contatori) { argomenti++; }
         if (sovrascrivi) { argomenti++; }
         if (rimuoviLinee) { argomenti++; }
         if (formatoUnix) { argomenti++; }
@@ -243,7 +243,7 @@ class Program
 
         // Controllo se viene passato l'argomento dei contatori: inibisci l'argomento di rimozione linee vuote.
         // If the -counters argument was passed, disable the removal of empty lines.
-        if (timers)
+        if (contatori)
         {
             rimuoviLinee = false;
         }
@@ -332,7 +332,7 @@ class Program
             // With counters each distinct line is written once, as "count: line", for example "2:
             // b". Without counters each line is repeated Count times, so the output has as many
             // lines as the filtered input.
-            IEnumerable<string> output = timers
+            IEnumerable<string> output = contatori
                 ? grouped.Select(f => $"{f.Count}: {f.Line}")
                 : grouped.SelectMany(f => Enumerable.Repeat(f.Line, f.Count));
 
